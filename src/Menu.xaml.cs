@@ -1,0 +1,72 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Microsoft.Phone.Controls;
+
+namespace calorieMgt_G2
+{
+    public partial class Menu : PhoneApplicationPage
+    {
+        public Menu()
+        {
+            InitializeComponent();
+        }
+
+        private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void mDBButton_Click(object sender, RoutedEventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/MyDB.xaml", UriKind.Relative));
+        }
+
+        private void test_Button_Click(object sender, RoutedEventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/Test.xaml", UriKind.Relative));
+        }
+
+        private void upButton_Click(object sender, RoutedEventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/DBUpdate.xaml", UriKind.Relative));
+        }
+
+        private void savevalueButton_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void dropBoxButton_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                // Any exception thrown by the restore, including one from reading personalData
+                // afterwards, is caught below and its message is shown instead of the success
+                // text.
+                LoadPersonalDataFromDropBox();
+                MessageBox.Show("回復完成 : "+personalData.Text);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("回復失敗  : "+ex.Message);
+            }
+        }
+
+        private void Reset_Button_Click(object sender, RoutedEventArgs e)
+        {
+            PersonalData pTmp = new PersonalData();
+            // The app terminates only when the reset reports success. On failure it keeps running
+            // and asks the user to back up the files themselves.
+            if (pTmp.resetPersonalData())
+            {
+                MessageBox.Show("初始化結束");
+                Application.Current.Terminate();
+            }
+            else
+            {
+                MessageBox.Show("初始化失敗，請自行備份檔案");
+            }
+        }
+    }
+}
