@@ -156,7 +156,7 @@ namespace calorieMgt_G2
         }
 
         /// <summary>
-        /// Male factors are returned divided by 1000, while female values are returned as written.
+        /// Factors are kcal per kg a minute, each written as a value divided by 1000.
         /// Ranges are checked in order. Ages below 7 fall through for both genders and return 1.
         /// Men 70 and over and women 55 and over share the last band.
         /// </summary>
@@ -205,35 +205,35 @@ namespace calorieMgt_G2
             {
                 if (age >= 7 && age <= 9)//女性
                 {
-                    return 40.176;
+                    return 27.9 / 1000;
                 }
                 else if (age >= 10 && age <= 12)
                 {
-                    return 33.263999999999996;
+                    return 23.1 / 1000;
                 }
                 else if (age >= 13 && age <= 15)
                 {
-                    return 27.936;
+                    return 19.4 / 1000;
                 }
                 else if (age >= 16 && age <= 19)
                 {
-                    return 24.192;
+                    return 16.8 / 1000;
                 }
                 else if (age >= 20 && age <= 24)
                 {
-                    return 23.328;
+                    return 16.2 / 1000;
                 }
                 else if (age >= 25 && age <= 34)
                 {
-                    return 22.032;
+                    return 15.3 / 1000;
                 }
                 else if (age >= 35 && age <= 54)
                 {
-                    return 21.168;
+                    return 14.7 / 1000;
                 }
                 else if (age >= 55)
                 {
-                    return 20.736;
+                    return 14.4 / 1000;
                 }
             }
 
