@@ -520,6 +520,23 @@ namespace calorieMgt_G2
                 }
             }
         }
+        // 刪除個人資料與熱量記錄
+        public bool resetPersonalData()
+        {
+            try
+            {
+                using (IsolatedStorageFile isoFile = IsolatedStorageFile.GetUserStoreForApplication())
+                {
+                    if (isoFile.FileExists(Filename)) isoFile.DeleteFile(Filename);
+                }
+                new CalorieRecords().resetCalorieRecords();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
     }
     
     // personalData的資料結構

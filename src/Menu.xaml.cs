@@ -1,6 +1,11 @@
 using System;
+using System.IO;
+using System.IO.IsolatedStorage;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Xml.Linq;
+using Dropbox;
 using Microsoft.Phone.Controls;
 
 namespace calorieMgt_G2
@@ -49,6 +54,24 @@ namespace calorieMgt_G2
             {
                 MessageBox.Show("回復失敗  : "+ex.Message);
             }
+        }
+
+        // 從 Dropbox 取回個人資料檔，存入手機並設為目前的個人資料
+        private void LoadPersonalDataFromDropBox()
+        {
+            PersonalData pTmp = new PersonalData();
+            XDocument document;
+            using (Stream stream = new DropboxClient().GetFile("/" + pTmp.Filename))
+            {
+                document = XDocument.Load(stream);
+            }
+            using (IsolatedStorageFile isoFile = IsolatedStorageFile.GetUserStoreForApplication())
+            using (IsolatedStorageFileStream stream = isoFile.OpenFile(pTmp.Filename, FileMode.Create, FileAccess.Write))
+            {
+                document.Save(stream);
+            }
+            App.pData = pTmp.loadAllPersonalData().Last();
+            personalData.Text = App.pData.indate + " 身高 " + App.pData.height + " 體重 " + App.pData.weight;
         }
 
         private void Reset_Button_Click(object sender, RoutedEventArgs e)
