@@ -92,8 +92,8 @@ namespace WindowsPhone
         static StringWriter output = new StringWriter();
         public static bool Ended;
 
-        public static NavigationService Navigation => ((PhoneApplicationFrame)Application.Current.RootVisual).NavigationService;
-        public static PhoneApplicationPage Page => Navigation.Pages.Peek();
+        static NavigationService Navigation => ((PhoneApplicationFrame)Application.Current.RootVisual).NavigationService;
+        static PhoneApplicationPage Page => Navigation.Pages.Peek();
 
         public static void Run(Application app)
         {

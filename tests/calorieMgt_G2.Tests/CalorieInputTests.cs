@@ -19,12 +19,11 @@ namespace calorieMgt_G2.Tests
 
             string saved = Do("back", "tap 飲食", "select ListFoodCategory 0", "select ListFood 1", "time CalorieTime 00:00", "type Quantity 2", "tap 儲存");
 
-            Assert.Contains("0: 主食", Do("tap 1"));
             Assert.Contains("[MessageBox] 儲存完成", saved);
             Assert.Equal("陽春麵", Stored(0).Attribute("Name").Value);
             Assert.Equal("700", Stored(0).Attribute("Total_Calorie").Value);
-            string main = Do("back");
-            Assert.Contains("Line 0,160 -> 2,90.62", main);
+            Assert.Contains("0: 主食", Do("tap 1"));
+            Assert.Contains("Line 0,160 -> 2,90.62", Do("back"));
             Assert.Contains("0: 00:00 陽春麵 700.0", Do("tap 今日熱量"));
         }
 
