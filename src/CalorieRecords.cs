@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using System.IO.IsolatedStorage;
@@ -63,9 +64,9 @@ namespace calorieMgt_G2
                                         R_ID = int.Parse(t.Attribute("ID").Value),
                                         R_Date = DateTime.Parse(t.Attribute("Date").Value),
                                         R_Name = t.Attribute("Name").Value,
-                                        R_Calorie = Double.Parse(t.Attribute("Calorie").Value),
-                                        R_Unit = Double.Parse(t.Attribute("Unit").Value),
-                                        R_Total_Calorie = Double.Parse(t.Attribute("Total_Calorie").Value),  
+                                        R_Calorie = Double.Parse(t.Attribute("Calorie").Value, CultureInfo.InvariantCulture),
+                                        R_Unit = Double.Parse(t.Attribute("Unit").Value, CultureInfo.InvariantCulture),
+                                        R_Total_Calorie = Double.Parse(t.Attribute("Total_Calorie").Value, CultureInfo.InvariantCulture),  
                                     });
                     return XRecords;
                 }
@@ -97,9 +98,9 @@ namespace calorieMgt_G2
                                         R_ID = int.Parse(t.Attribute("ID").Value),
                                         R_Date = DateTime.Parse(t.Attribute("Date").Value),
                                         R_Name = t.Attribute("Name").Value,
-                                        R_Calorie = Double.Parse(t.Attribute("Calorie").Value),
-                                        R_Unit = Double.Parse(t.Attribute("Unit").Value),
-                                        R_Total_Calorie = Double.Parse(t.Attribute("Total_Calorie").Value),
+                                        R_Calorie = Double.Parse(t.Attribute("Calorie").Value, CultureInfo.InvariantCulture),
+                                        R_Unit = Double.Parse(t.Attribute("Unit").Value, CultureInfo.InvariantCulture),
+                                        R_Total_Calorie = Double.Parse(t.Attribute("Total_Calorie").Value, CultureInfo.InvariantCulture),
                                     });
                     return XRecords;
                 }
@@ -116,7 +117,11 @@ namespace calorieMgt_G2
             DateTime dtBeg = new DateTime(dtToday.Year, dtToday.Month, dtToday.Day, 0, 0, 0);
             
             StreamResourceInfo info = Application.GetResourceStream(new Uri("/calorieMgt_G2;component/historyRecord.xml", UriKind.Relative));
-            XDocument document = XDocument.Load(info.Stream);
+            XDocument document;
+            using (Stream stream = info.Stream)
+            {
+                document = XDocument.Load(stream);
+            }
 
             var XRecords = from t in document.Root.Elements("Calorie_Record")
                                 where DateTime.Parse(t.Attribute("Date").Value) < dtBeg
@@ -125,7 +130,7 @@ namespace calorieMgt_G2
                                 {
                                     // AclCalorie is left at 0 here.
                                     xDateTime = g.Key,
-                                    yCalorie = g.Sum(t => Double.Parse(t.Attribute("Total_Calorie").Value))
+                                    yCalorie = g.Sum(t => Double.Parse(t.Attribute("Total_Calorie").Value, CultureInfo.InvariantCulture))
                                 };
             return XRecords;
         }
@@ -155,7 +160,7 @@ namespace calorieMgt_G2
                                     select new drawHistoryType
                                     {
                                             xDateTime = g.Key,
-                                            yCalorie = g.Sum(t => Double.Parse(t.Attribute("Total_Calorie").Value))
+                                            yCalorie = g.Sum(t => Double.Parse(t.Attribute("Total_Calorie").Value, CultureInfo.InvariantCulture))
                                     };
                                         
                     return XRecords;
@@ -185,9 +190,9 @@ namespace calorieMgt_G2
                                         R_ID = int.Parse(t.Attribute("ID").Value),
                                         R_Date = DateTime.Parse(t.Attribute("Date").Value),
                                         R_Name = t.Attribute("Name").Value,
-                                        R_Calorie = Double.Parse(t.Attribute("Calorie").Value),
-                                        R_Unit = Double.Parse(t.Attribute("Unit").Value),
-                                        R_Total_Calorie = Double.Parse(t.Attribute("Total_Calorie").Value),
+                                        R_Calorie = Double.Parse(t.Attribute("Calorie").Value, CultureInfo.InvariantCulture),
+                                        R_Unit = Double.Parse(t.Attribute("Unit").Value, CultureInfo.InvariantCulture),
+                                        R_Total_Calorie = Double.Parse(t.Attribute("Total_Calorie").Value, CultureInfo.InvariantCulture),
                                     });
                     return XRecords;
                 }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Resources;
 
 namespace calorieMgt_G2
@@ -59,8 +60,11 @@ namespace calorieMgt_G2
         public XDocument loadEmbeddedFoods ()
         {
             StreamResourceInfo rsInfo = Application.GetResourceStream(new Uri("/calorieMgt_G2;component" + EmbeddedFilename, UriKind.Relative));
-            XDocument document = XDocument.Load(rsInfo.Stream);
-            return document;
+            using (Stream stream = rsInfo.Stream)
+            {
+                XDocument document = XDocument.Load(stream);
+                return document;
+            }
         }
 
         /// <summary>
@@ -123,7 +127,7 @@ namespace calorieMgt_G2
                    {
                        ID = int.Parse(s.Attribute("ID").Value),
                        Name = s.Attribute("Name").Value,
-                       Calorie = double.Parse(s.Attribute("Calorie").Value),
+                       Calorie = double.Parse(s.Attribute("Calorie").Value, CultureInfo.InvariantCulture),
                        Desc = s.Attribute("Desc").Value
                    };
         }
@@ -134,7 +138,7 @@ namespace calorieMgt_G2
             // name, and Value throws if Version is absent.
             var version = from s in App.foodDoc.Elements("Foods_Category")
                           select s.Attribute("Version");
-            return double.Parse(version.First().Value);
+            return double.Parse(version.First().Value, CultureInfo.InvariantCulture);
         }
 
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.IsolatedStorage;
 using System.Windows;
 using System.Windows.Controls;
@@ -473,13 +474,13 @@ namespace calorieMgt_G2
                                   {
                                       inputDate = DateTime.Parse(t.Attribute("DateTime").Value),
                                       Gender = t.Attribute("Gender").Value,
-                                      Height = double.Parse(t.Attribute("Height").Value),
-                                      Weight = double.Parse(t.Attribute("Weight").Value),
-                                      Std_Weight = double.Parse(t.Attribute("Std_Weight").Value),
-                                      Up_Weight = double.Parse(t.Attribute("Up_Weight").Value),
-                                      Down_Weight= double.Parse(t.Attribute("Down_Weight").Value),
+                                      Height = double.Parse(t.Attribute("Height").Value, CultureInfo.InvariantCulture),
+                                      Weight = double.Parse(t.Attribute("Weight").Value, CultureInfo.InvariantCulture),
+                                      Std_Weight = double.Parse(t.Attribute("Std_Weight").Value, CultureInfo.InvariantCulture),
+                                      Up_Weight = double.Parse(t.Attribute("Up_Weight").Value, CultureInfo.InvariantCulture),
+                                      Down_Weight= double.Parse(t.Attribute("Down_Weight").Value, CultureInfo.InvariantCulture),
                                       Age = int.Parse(t.Attribute("Age").Value),
-                                      BMR_min = double.Parse(t.Attribute("BMR_min").Value)
+                                      BMR_min = double.Parse(t.Attribute("BMR_min").Value, CultureInfo.InvariantCulture)
                                   };
                     return Records;
                 }

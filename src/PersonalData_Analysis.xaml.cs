@@ -54,10 +54,12 @@ namespace calorieMgt_G2
 
             try
             {
-                // The fields are written one by one, so if a later parse fails, the values
-                // assigned before it are already stored in App.pData. Only the error message is
-                // shown, and nothing is saved.
+                // All three fields are parsed before any of them is written to App.pData, so a
+                // failed parse leaves App.pData as it was. Only the error message is shown, and
+                // nothing is saved.
                 h = Double.Parse(this.myHeight.Text);
+                int age = int.Parse(this.myAge.Text);
+                double weight = Double.Parse(this.myWeight.Text);
 
                 if (App.pData.Gender == "男")
                 {
@@ -70,9 +72,9 @@ namespace calorieMgt_G2
                     // branch. Example: 160 gives (160 - 70) * 60 / 100 = 54.
                     App.pData.Std_Weight = (h - 70) * 60 / 100;
                 }
-                App.pData.Age = int.Parse(this.myAge.Text);
+                App.pData.Age = age;
                 App.pData.Height = h;
-                App.pData.Weight = Double.Parse(this.myWeight.Text);
+                App.pData.Weight = weight;
                 // The range is plus or minus 10 percent of the standard weight. Example: 63 gives
                 // an upper bound of 69.3 and a lower bound of 56.7.
                 App.pData.Up_Weight = App.pData.Std_Weight * 1.1;

@@ -67,11 +67,11 @@ namespace calorieMgt_G2
                 crsCurr.r_total_calorie = Double.Parse(Calorie_Volume.Text) * Double.Parse(Quantity.Text);
                 crsCurr.r_unit = Double.Parse(Quantity.Text);
 
-                // The in-memory list for today is updated before the file is written.
-                App.calorieRecordListToday.Add(crsCurr);
                 crsList.Add(crsCurr);
 
                 crsMgr.saveCalorieAllRecords(crsList);
+                // The in-memory list for today is updated after the file is written.
+                App.calorieRecordListToday.Add(crsCurr);
 
                 MessageBox.Show("儲存完成");
             }

@@ -66,6 +66,11 @@ namespace calorieMgt_G2
 
         private void ListSportCategory_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Clearing the selection below raises this event again with index -1, which is
+            // ignored here.
+            if (this.ListSportCategory.SelectedIndex < 0)
+                return;
+
             sportList.Clear();
             // The index comes from the category list filled in the constructor, and the list box
             // shows that same list, so the two line up.
@@ -82,6 +87,9 @@ namespace calorieMgt_G2
             this.buttonStep1.Background = new SolidColorBrush(Colors.Transparent);
             this.buttonStep2.Background = new SolidColorBrush(Color.FromArgb(255, 32, 133, 32));
             SportCategory.currentCanvas = 2;
+            // The selection is cleared so that tapping the same category again after returning
+            // to step 1 raises SelectionChanged.
+            this.ListSportCategory.SelectedIndex = -1;
         }
 
         private void ListSport_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -104,6 +112,9 @@ namespace calorieMgt_G2
             this.buttonStep2.Background = new SolidColorBrush(Colors.Transparent);
             this.buttonStep3.Background = new SolidColorBrush(Color.FromArgb(255, 32, 133, 32));
             SportCategory.currentCanvas = 3;
+            // The selection is cleared so that tapping the same item again after step 2 or a save
+            // raises SelectionChanged.
+            this.ListSport.SelectedIndex = -1;
 
         }
 
@@ -168,14 +179,14 @@ namespace calorieMgt_G2
                 calRecordObj.r_total_calorie = double.Parse(this.Calorie_Volume.Text) * double.Parse(this.Quantity.Text);
                 calRecordObj.r_unit = double.Parse(this.Quantity.Text);
 
-                // Today's list is updated before the history is written, so if saving throws after
-                // this line the record stays in today's list.
-                App.calorieRecordListToday.Add(calRecordObj);
-                
                 calRecordAll.Add(calRecordObj);
 
                 saveDataObj.saveCalorieAllRecords(calRecordAll);
 
+                // Today's list is updated after the history is written, so if saving throws the
+                // record stays out of today's list.
+                App.calorieRecordListToday.Add(calRecordObj);
+                
                 MessageBox.Show("儲存完成");
             }
             catch (Exception)

@@ -40,6 +40,17 @@ namespace calorieMgt_G2.Tests
         }
 
         [Fact]
+        public void The_same_category_or_item_tapped_again_opens_its_next_step()
+        {
+            Start();
+
+            Do("tap 飲食", "select ListFoodCategory 0", "tap 1");
+            Assert.Contains("1: 陽春麵", Do("select ListFoodCategory 0"));
+            Do("back", "tap 運動", "select ListSportCategory 0", "select ListSport 0", "type Quantity 30", "tap 儲存");
+            Assert.Contains("[儲存]", Do("select ListSport 0"));
+        }
+
+        [Fact]
         public void Self_input_saves_calories_times_quantity_and_goes_back()
         {
             Start();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Xunit;
 
 namespace calorieMgt_G2.Tests
@@ -40,6 +41,30 @@ namespace calorieMgt_G2.Tests
             Assert.Contains("+500", chart);
             Assert.Contains("-500", chart);
             Assert.Contains("累計:800.0", chart);
+        }
+
+        [Fact]
+        public void Stored_decimals_read_the_same_where_the_phone_writes_a_decimal_comma()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                new PersonalData().savePersonalData(new List<personalDataType>
+                {
+                    new personalDataType { inputDate = DateTime.Today.AddDays(-1), Gender = "男", Height = 170, Weight = 65.5, Age = 30, BMR_min = 1 }
+                });
+                Records((1, "12:00", "慢跑", -8.5));
+                Start();
+
+                Assert.Contains(" 12:00 慢跑 -8,5", Do("tap 歷史資料"));
+                Assert.Contains(" 30 170,0 65,5", Do("tap 個人資料"));
+                Assert.Contains("-8,5", Do("back", "tap 運動", "select ListSportCategory 0", "select ListSport 0"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Theory]
