@@ -16,7 +16,7 @@ namespace calorieMgt_G2
         private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
         {
             programVersion.Text = "程式版本 : " + Assembly.GetExecutingAssembly().GetName().Version;
-            foodsVersion.Text = "資料庫版本 : " + App.foodDoxVersion;
+            foodsVersion.Text = "資料庫版本 : " + App.foodDocVersion;
         }
 
         // 連結到維護選單

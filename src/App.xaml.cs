@@ -11,7 +11,7 @@ namespace calorieMgt_G2
         public static List<Cal_Record_Type> calorieRecordListToday;
         // 食物與運動資料庫
         public static XDocument foodDoc;
-        public static double foodDoxVersion;
+        public static double foodDocVersion;
         // 目前的個人資料 (BMR_min 為 0 表示尚未輸入)
         public static personalDataType pData;
 

@@ -111,7 +111,7 @@ namespace calorieMgt_G2
         /// Reads the historyRecord.xml resource bundled with the app rather than isolated storage.
         /// Entries before today are summed per calendar day.
         /// </summary>
-        public IEnumerable<drawHistoryType> loadCalorieHistoryDataSumByDate2()
+        public IEnumerable<drawHistoryType> loadEmbeddedHistoryDataSumByDate()
         {
             DateTime dtToday = DateTime.Today;
             DateTime dtBeg = new DateTime(dtToday.Year, dtToday.Month, dtToday.Day, 0, 0, 0);

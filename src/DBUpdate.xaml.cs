@@ -11,8 +11,8 @@ namespace calorieMgt_G2
             FoodsDataStorage foodsData = new FoodsDataStorage();
             foodsData.saveISOFoods(foodsData.loadEmbeddedFoods());
             foodsData.InitialFoodsData();
-            App.foodDoxVersion = foodsData.getFoodsXMLVersion();
-            foodsVersion.Text = "更新完成，資料庫版本 : " + App.foodDoxVersion;
+            App.foodDocVersion = foodsData.getFoodsXMLVersion();
+            foodsVersion.Text = "更新完成，資料庫版本 : " + App.foodDocVersion;
         }
     }
 }

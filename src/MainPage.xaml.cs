@@ -18,7 +18,7 @@ namespace calorieMgt_G2
     {
         FoodsDataStorage FoodsDataObj = new FoodsDataStorage();
         CalorieRecords CalRecObj = new CalorieRecords();
-        DispatcherTimer dpt1 = new DispatcherTimer();
+        DispatcherTimer drawTimer = new DispatcherTimer();
         DispatcherTimer refreshTimer = new DispatcherTimer();
         List<drawTodayType> drawTodayList = new List<drawTodayType>();
         public class drawTodayType
@@ -47,7 +47,7 @@ namespace calorieMgt_G2
             }
 
             FoodsDataObj.InitialFoodsData();
-            App.foodDoxVersion = FoodsDataObj.getFoodsXMLVersion();
+            App.foodDocVersion = FoodsDataObj.getFoodsXMLVersion();
 
             var records = CalRecObj.loadCalorieTodayData();
             if (records != null) {
@@ -56,8 +56,8 @@ namespace calorieMgt_G2
 
             // A TimeSpan built from a single long is in ticks, so this interval is 100 ticks (10
             // microseconds). In practice the animation advances about once per dispatcher pass.
-            dpt1.Interval = new TimeSpan(100);
-            dpt1.Tick+=new EventHandler(dpt1_Tick);
+            drawTimer.Interval = new TimeSpan(100);
+            drawTimer.Tick+=new EventHandler(drawTimer_Tick);
             refreshTimer.Interval = new TimeSpan(0, 0, 14);
             refreshTimer.Tick += new EventHandler(refreshTimer_Tick);
             
@@ -190,7 +190,7 @@ namespace calorieMgt_G2
             }
         }
 
-        void dpt1_Tick(object sender, EventArgs e)
+        void drawTimer_Tick(object sender, EventArgs e)
         {
             Line newLine = new Line();
             newLine.StrokeThickness = 3;
@@ -213,7 +213,7 @@ namespace calorieMgt_G2
             // at 1 is a valid index.
             if (DrawPoint == drawTodayList.Count)
             {
-                dpt1.Stop();
+                drawTimer.Stop();
                 // The refresh timer is started only after the animation finishes, so a redraw
                 // never clears the canvas while segments are still being added.
                 refreshTimer.Start();
@@ -355,11 +355,11 @@ namespace calorieMgt_G2
             if (selectedListBoxItem == null) return;
 
             // 取得選取項目的資料結構
-            Cal_Record_Type selecteProduct = (Cal_Record_Type)selectedListBoxItem.DataContext;
+            Cal_Record_Type selectedRecord = (Cal_Record_Type)selectedListBoxItem.DataContext;
 
             for (int i = 0; i < App.calorieRecordListToday.Count; i++)
             {
-                if (App.calorieRecordListToday[i].r_id == selecteProduct.r_id)
+                if (App.calorieRecordListToday[i].r_id == selectedRecord.r_id)
                 {
                     App.calorieRecordListToday.RemoveAt(i);
                     todayCalorieContent.ItemsSource = null;
@@ -379,7 +379,7 @@ namespace calorieMgt_G2
             var AlldataList = AlldataRecords.ToList();
             for (int i = 0; i < AlldataList.Count; i++)
             {
-                if (AlldataList[i].r_id == selecteProduct.r_id)
+                if (AlldataList[i].r_id == selectedRecord.r_id)
                 {
                     AlldataList.RemoveAt(i);
                     CalMgrData.saveCalorieAllRecords(AlldataList);
@@ -420,7 +420,7 @@ namespace calorieMgt_G2
                 deData.yCalorie = drawTodayList[drawTodayList.Count - 1].yCalorie + bmrData + eaData;
                 drawTodayList.Add(deData);
             }
-            dpt1.Start();
+            drawTimer.Start();
         }
 
         double getTodayCalorieByTime(DateTime bDT, DateTime eDT)
@@ -446,7 +446,7 @@ namespace calorieMgt_G2
         /// </summary>
         private void StopAllTimer()
         {
-            dpt1.Stop();
+            drawTimer.Stop();
             refreshTimer.Stop();
         }
     }

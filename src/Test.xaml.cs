@@ -10,7 +10,7 @@ namespace calorieMgt_G2
         {
             InitializeComponent();
             CalorieRecords calMgrData = new CalorieRecords();
-            historySumList.ItemsSource = calMgrData.loadCalorieHistoryDataSumByDate2()
+            historySumList.ItemsSource = calMgrData.loadEmbeddedHistoryDataSumByDate()
                 .Select(t => t.xDateTime.ToString("yyyy/MM/dd") + " : " + t.yCalorie.ToString("f1")).ToList();
         }
     }

@@ -27,7 +27,7 @@ namespace calorieMgt_G2.Tests
 
             Start();
 
-            Assert.Equal(1.1, App.foodDoxVersion);
+            Assert.Equal(1.1, App.foodDocVersion);
             Assert.Equal("1.1", XDocument.Parse(Read("ISOFoods.xml")).Root.Attribute("Version").Value);
         }
     }
