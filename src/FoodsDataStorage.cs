@@ -62,8 +62,7 @@ namespace calorieMgt_G2
             StreamResourceInfo rsInfo = Application.GetResourceStream(new Uri("/calorieMgt_G2;component" + EmbeddedFilename, UriKind.Relative));
             using (Stream stream = rsInfo.Stream)
             {
-                XDocument document = XDocument.Load(stream);
-                return document;
+                return XDocument.Load(stream);
             }
         }
 

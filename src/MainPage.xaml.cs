@@ -347,11 +347,10 @@ namespace calorieMgt_G2
 
         private void itemDeleteLink_Click(object sender, RoutedEventArgs e)
         {
-            string selectedfood = ((sender as Microsoft.Phone.Controls.MenuItem).Header).ToString();
             // The ListBoxItem is found from the menu item's DataContext, which is the bound
             // record. A null result means the item is no longer in the list, and nothing is
             // deleted.
-            System.Windows.Controls.ListBoxItem selectedListBoxItem = todayCalorieContent.ItemContainerGenerator.ContainerFromItem(((FrameworkElement)(sender as Microsoft.Phone.Controls.MenuItem)).DataContext) as ListBoxItem;
+            System.Windows.Controls.ListBoxItem selectedListBoxItem = todayCalorieContent.ItemContainerGenerator.ContainerFromItem((sender as Microsoft.Phone.Controls.MenuItem).DataContext) as ListBoxItem;
             if (selectedListBoxItem == null) return;
 
             // 取得選取項目的資料結構
@@ -512,7 +511,7 @@ namespace calorieMgt_G2
                                                                              )
                                                                              )
                                     );
-                        docTree.Save((Stream)stream);
+                        docTree.Save(stream);
                     }
                     catch (Exception err)
                     {

@@ -50,14 +50,12 @@ namespace calorieMgt_G2
 
         private void saveButton_Click(object sender, RoutedEventArgs e)
         {
-            double h;
-
             try
             {
                 // All three fields are parsed before any of them is written to App.pData, so a
                 // failed parse leaves App.pData as it was. Only the error message is shown, and
                 // nothing is saved.
-                h = Double.Parse(this.myHeight.Text);
+                double h = Double.Parse(this.myHeight.Text);
                 int age = int.Parse(this.myAge.Text);
                 double weight = Double.Parse(this.myWeight.Text);
 
@@ -86,23 +84,18 @@ namespace calorieMgt_G2
                 return;
             }
 
-            double bTmp;
-
             try
             {
                 // BMRRate returns 1 for ages outside its tables, so BMR_min then equals the
                 // weight.
                 if (App.pData.Gender == "男")
                 {
-                    bTmp = App.pData.Weight * BMRRate(true, App.pData.Age);
+                    App.pData.BMR_min = App.pData.Weight * BMRRate(true, App.pData.Age);
                 }
                 else
                 {
-                    bTmp = App.pData.Weight * BMRRate(false, App.pData.Age);
+                    App.pData.BMR_min = App.pData.Weight * BMRRate(false, App.pData.Age);
                 }
-
-                App.pData.BMR_min = bTmp;
-
             }
             catch (Exception ex)
             {

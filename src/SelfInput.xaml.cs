@@ -48,7 +48,7 @@ namespace calorieMgt_G2
                 IEnumerable<Cal_Record_Type> crsEnum = crsMgr.loadCalorieAllData();
                 if (crsEnum != null)
                 {
-                    crsList = crsEnum.ToList<Cal_Record_Type>();
+                    crsList = crsEnum.ToList();
                 }
 
                 Cal_Record_Type crsCurr = new Cal_Record_Type();
@@ -60,7 +60,7 @@ namespace calorieMgt_G2
                 crsCurr.r_date = DateTime.Parse(CalorieTime.Value.ToString());
                 // The ID is the count of records already stored, so IDs run 0, 1, 2 and so on as
                 // long as records are only ever appended.
-                crsCurr.r_id = crsList.Count<Cal_Record_Type>();
+                crsCurr.r_id = crsList.Count();
                 crsCurr.r_name = Eating_Sport_Name.Text;
                 // The total is calories per unit times quantity. For example, 150 per unit times 2
                 // units gives 300.
